@@ -1,0 +1,13 @@
+namespace WebUtilities
+{
+    using System.Net;
+    using System.Security.Cryptography.X509Certificates;
+
+    internal class AcceptAllCertificatePolicy : ICertificatePolicy
+    {
+        public bool CheckValidationResult(ServicePoint srvPoint, X509Certificate certificate, WebRequest request, int certificateProblem)
+        {
+            return certificateProblem == 0;
+        }
+    }
+}
