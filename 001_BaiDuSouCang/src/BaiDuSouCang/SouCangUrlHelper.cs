@@ -31,6 +31,7 @@ namespace BaiDuSouCang
         {
             try
             {
+                ListUrl = new List<CangUrlInfo> { };
                 Serializer.DeSerializeXML<SouCangUrlHelper>(soucangFile);
             }
             catch
