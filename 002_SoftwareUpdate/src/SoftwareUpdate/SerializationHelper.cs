@@ -28,6 +28,7 @@ namespace SoftwareUpdate
 
 		            var xmlSerializer = new XmlSerializer(typeof (T));
 		            xmlSerializer.Serialize(xmlTextWriter, t);
+		            returnValue = true;
 		        }
 		    }
 		    catch (Exception ex)

@@ -152,6 +152,7 @@ namespace SoftwareUpdate
                 return bNeedUpdate;
             }
 
+            UpdateAllInfo.AllUpdateInfoList = null;
             try
             {
                 UpdateAllInfo s1 = XmlFileStorage.DeSerializeXML<UpdateAllInfo>(UpdateInfoUrl);
