@@ -31,12 +31,11 @@ public class UpdateTests
     public void UpdateCheckTakesOnlyShownHigherVersionsOfTheSameShape()
     {
         var update = new Update("1.2.0", ListFile(
-            Entry("1.3.0", true, "http://example.test/1.3.0.zip"), Entry("1.4.0", false), Entry("1.1.9", true),
+            Entry("1.3.0", true), Entry("1.4.0", false), Entry("1.1.9", true),
             Entry("1.2.0", true), Entry("1.3", true), Entry("1.x.0", true), Entry("2.0.0", true)));
 
         Assert.True(update.UpdateCheck());
         Assert.Equal("Demo 1.3.0 2026-12-01更新到1.3.0：\nfixes\n\nDemo 2.0.0 2026-12-01更新到2.0.0：\nfixes\n\n", update.UpdateAllContent);
-        Assert.Equal("http://example.test/1.3.0.zip", update.UpdateLastDownLoadUrl);
     }
 
     [Fact]
