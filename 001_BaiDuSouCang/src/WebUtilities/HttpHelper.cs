@@ -232,6 +232,7 @@ namespace WebUtilities {
             request2.UserAgent = this.userAgent;
             request2.Referer = this.referer;
             request2.Method = this.method;
+            request2.AutomaticDecompression = DecompressionMethods.GZip;
             try
             {
                 if (this.cookies.Length != 0)
@@ -291,6 +292,7 @@ namespace WebUtilities {
                 {
                     flag = false;
                 }
+                response.Close();
             }
             catch (Exception exception3)
             {
@@ -382,7 +384,9 @@ namespace WebUtilities {
                 {
                     using (Stream stream2 = response.GetResponseStream())
                     {
-                        image = new Bitmap(stream2);
+                        MemoryStream memory = new MemoryStream();
+                        stream2.CopyTo(memory);
+                        image = new Bitmap(memory);
                         stream2.Close();
                     }
                 }
@@ -390,6 +394,7 @@ namespace WebUtilities {
                 {
                     flag = false;
                 }
+                response.Close();
             }
             catch (Exception exception3)
             {
