@@ -68,9 +68,9 @@ namespace WebUtilities
                 string str = strArray[numArray[i], 1];
                 byte[] buffer = new byte[0x100];
                 int num2 = 0;
+                TcpClient client = new TcpClient();
                 try
                 {
-                    TcpClient client = new TcpClient();
                     client.Connect(str, 13);
                     NetworkStream stream = client.GetStream();
                     num2 = stream.Read(buffer, 0, buffer.Length);
@@ -87,6 +87,7 @@ namespace WebUtilities
                 }
                 catch
                 {
+                    client.Close();
                 }
             }
             return DateTime.Today;
