@@ -25,6 +25,7 @@ namespace Serialization
                     write.Formatting = Formatting.Indented;
                     XmlSerializer serializes = new XmlSerializer(typeof(T));
                     serializes.Serialize(write, t);
+                    bReturn = true;
                 }
 
             }
