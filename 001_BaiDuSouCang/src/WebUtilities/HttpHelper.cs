@@ -18,7 +18,7 @@ namespace WebUtilities {
         [NonSerialized]
         private HttpStatusCode statusCode;
 
-        public CookieContainer CookieC
+        public CookieContainer CookieContainer
         {
             get
             {
@@ -156,7 +156,7 @@ namespace WebUtilities {
         protected StringBuilder responseBuilder = new StringBuilder();
         [NonSerialized]
         private string proxyIP = "";
-        private int timeOut = 0x2710;
+        private int timeOut = 10000;
         [NonSerialized]
         private string method = "";
 
@@ -167,30 +167,30 @@ namespace WebUtilities {
             this.characterSet = "";
             this.cookies = "";
             this.proxyIP = "";
-            this.timeOut = 0x2710;
+            this.timeOut = 10000;
         }
 
-        public bool OpenRequest(string urlm, string Referer)
+        public bool OpenRequest(string url, string referer)
         {
-            this.url = urlm;
-            this.referer = Referer;
+            this.url = url;
+            this.referer = referer;
             this.method = "GET";
             return this.OpenRequest();
         }
 
-        public bool OpenRequest(string urlm, string Referer, string HttpPostData)
+        public bool OpenRequest(string url, string referer, string postData)
         {
-            this.url = urlm;
-            this.referer = Referer;
-            this.postData = HttpPostData;
+            this.url = url;
+            this.referer = referer;
+            this.postData = postData;
             this.method = "POST";
             return this.OpenRequest();
         }
 
-        public bool OpenRequest(string urlm, string Referer, out System.Drawing.Image image)
+        public bool OpenRequest(string url, string referer, out System.Drawing.Image image)
         {
-            this.url = urlm;
-            this.referer = Referer;
+            this.url = url;
+            this.referer = referer;
             this.method = "GET";
             return this.OpenRequest(out image);
         }
@@ -218,31 +218,31 @@ namespace WebUtilities {
                     return false;
                 }
             }
-            HttpWebRequest request2 = (HttpWebRequest)request;
-            request2.ServicePoint.Expect100Continue = false;
-            request2.AllowAutoRedirect = true;
+            HttpWebRequest httpRequest = (HttpWebRequest)request;
+            httpRequest.ServicePoint.Expect100Continue = false;
+            httpRequest.AllowAutoRedirect = true;
             Regex regex = new Regex("^(https){1}://", RegexOptions.IgnoreCase);
             if (regex.IsMatch(this.url))
             {
                 ServicePointManager.CertificatePolicy = new AcceptAllCertificatePolicy();
             }
-            request2.Timeout = this.timeOut;
-            request2.Method = this.method;
-            request2.Accept = this.accept;
-            request2.UserAgent = this.userAgent;
-            request2.Referer = this.referer;
-            request2.Method = this.method;
-            request2.AutomaticDecompression = DecompressionMethods.GZip;
+            httpRequest.Timeout = this.timeOut;
+            httpRequest.Method = this.method;
+            httpRequest.Accept = this.accept;
+            httpRequest.UserAgent = this.userAgent;
+            httpRequest.Referer = this.referer;
+            httpRequest.Method = this.method;
+            httpRequest.AutomaticDecompression = DecompressionMethods.GZip;
             try
             {
                 if (this.cookies.Length != 0)
                 {
                     this.cookieContainer.SetCookies(new System.Uri(this.url), this.cookies.Replace(';', ','));
-                    request2.CookieContainer = this.cookieContainer;
+                    httpRequest.CookieContainer = this.cookieContainer;
                 }
                 else
                 {
-                    request2.CookieContainer = this.cookieContainer;
+                    httpRequest.CookieContainer = this.cookieContainer;
                 }
             }
             catch (Exception exception)
@@ -254,52 +254,52 @@ namespace WebUtilities {
             {
                 try
                 {
-                    request2.ContentType = "application/x-www-form-urlencoded";
+                    httpRequest.ContentType = "application/x-www-form-urlencoded";
                     byte[] bytes = Encoding.GetEncoding(this.CharacterSet).GetBytes(this.postData);
-                    request2.ContentLength = bytes.Length;
-                    using (Stream stream = request2.GetRequestStream())
+                    httpRequest.ContentLength = bytes.Length;
+                    using (Stream stream = httpRequest.GetRequestStream())
                     {
                         stream.Write(bytes, 0, bytes.Length);
                         stream.Close();
                     }
                 }
-                catch (Exception exception2)
+                catch (Exception exception)
                 {
-                    this.responseBuilder.Append(exception2.Message);
+                    this.responseBuilder.Append(exception.Message);
                     return false;
                 }
             }
-            bool flag = true;
+            bool success = true;
             try
             {
-                HttpWebResponse response = (HttpWebResponse)request2.GetResponse();
+                HttpWebResponse response = (HttpWebResponse)httpRequest.GetResponse();
                 this.statusCode = response.StatusCode;
                 if (this.statusCode == HttpStatusCode.OK)
                 {
                     string contentEncoding = response.ContentEncoding;
                     if ((contentEncoding == null) || (contentEncoding.ToLower() != "gzip"))
                     {
-                        using (Stream stream2 = response.GetResponseStream())
+                        using (Stream responseStream = response.GetResponseStream())
                         {
-                            StreamReader reader = new StreamReader(stream2, Encoding.GetEncoding(this.CharacterSet));
+                            StreamReader reader = new StreamReader(responseStream, Encoding.GetEncoding(this.CharacterSet));
                             this.responseBuilder.Append(reader.ReadToEnd());
                             reader.Close();
-                            stream2.Close();
+                            responseStream.Close();
                         }
                     }
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
                 response.Close();
             }
-            catch (Exception exception3)
+            catch (Exception exception)
             {
-                this.responseBuilder.Append(exception3.Message);
+                this.responseBuilder.Append(exception.Message);
                 return false;
             }
-            return flag;
+            return success;
         }
 
         private bool OpenRequest(out System.Drawing.Image image)
@@ -326,29 +326,29 @@ namespace WebUtilities {
                     return false;
                 }
             }
-            HttpWebRequest request2 = (HttpWebRequest)request;
-            request2.AllowAutoRedirect = true;
+            HttpWebRequest httpRequest = (HttpWebRequest)request;
+            httpRequest.AllowAutoRedirect = true;
             Regex regex = new Regex("^(https){1}://", RegexOptions.IgnoreCase);
             if (regex.IsMatch(this.url))
             {
                 ServicePointManager.CertificatePolicy = new AcceptAllCertificatePolicy();
             }
-            request2.Timeout = this.timeOut;
-            request2.Method = this.method;
-            request2.Accept = this.accept;
-            request2.UserAgent = this.userAgent;
-            request2.Referer = this.referer;
-            request2.Method = this.method;
+            httpRequest.Timeout = this.timeOut;
+            httpRequest.Method = this.method;
+            httpRequest.Accept = this.accept;
+            httpRequest.UserAgent = this.userAgent;
+            httpRequest.Referer = this.referer;
+            httpRequest.Method = this.method;
             try
             {
                 if (this.cookies.Length != 0)
                 {
                     this.cookieContainer.SetCookies(new System.Uri(this.url), this.cookies.Replace(';', ','));
-                    request2.CookieContainer = this.cookieContainer;
+                    httpRequest.CookieContainer = this.cookieContainer;
                 }
                 else
                 {
-                    request2.CookieContainer = this.cookieContainer;
+                    httpRequest.CookieContainer = this.cookieContainer;
                 }
             }
             catch (Exception exception)
@@ -360,68 +360,68 @@ namespace WebUtilities {
             {
                 try
                 {
-                    request2.ContentType = "application/x-www-form-urlencoded";
+                    httpRequest.ContentType = "application/x-www-form-urlencoded";
                     byte[] bytes = Encoding.GetEncoding(this.CharacterSet).GetBytes(this.postData);
-                    request2.ContentLength = bytes.Length;
-                    using (Stream stream = request2.GetRequestStream())
+                    httpRequest.ContentLength = bytes.Length;
+                    using (Stream stream = httpRequest.GetRequestStream())
                     {
                         stream.Write(bytes, 0, bytes.Length);
                         stream.Close();
                     }
                 }
-                catch (Exception exception2)
+                catch (Exception exception)
                 {
-                    this.responseBuilder.Append(exception2.Message);
+                    this.responseBuilder.Append(exception.Message);
                     return false;
                 }
             }
-            bool flag = true;
+            bool success = true;
             try
             {
-                HttpWebResponse response = (HttpWebResponse)request2.GetResponse();
+                HttpWebResponse response = (HttpWebResponse)httpRequest.GetResponse();
                 this.statusCode = response.StatusCode;
                 if (this.statusCode == HttpStatusCode.OK)
                 {
-                    using (Stream stream2 = response.GetResponseStream())
+                    using (Stream responseStream = response.GetResponseStream())
                     {
                         MemoryStream memory = new MemoryStream();
-                        stream2.CopyTo(memory);
+                        responseStream.CopyTo(memory);
                         image = new Bitmap(memory);
-                        stream2.Close();
+                        responseStream.Close();
                     }
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
                 response.Close();
             }
-            catch (Exception exception3)
+            catch (Exception exception)
             {
-                this.responseBuilder.Append(exception3.Message);
+                this.responseBuilder.Append(exception.Message);
                 image = null;
                 return false;
             }
             if (image == null)
             {
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         public List<Cookie> GetAllCookiesList(CookieContainer cookieJar = null)
         {
             if (cookieJar == null)
             {
-                cookieJar = this.CookieC;
+                cookieJar = this.CookieContainer;
             }
             List<Cookie> list = new List<Cookie>();
             Hashtable hashtable = (Hashtable)cookieJar.GetType().InvokeMember("m_domainTable", BindingFlags.NonPublic | BindingFlags.GetField | BindingFlags.Instance, null, cookieJar, new object[0]);
-            foreach (object obj2 in hashtable.Values)
+            foreach (object domain in hashtable.Values)
             {
-                foreach (CookieCollection obj3 in ((SortedList)obj2.GetType().InvokeMember("m_list", BindingFlags.NonPublic | BindingFlags.GetField | BindingFlags.Instance, null, obj2, new object[0])).Values)
+                foreach (CookieCollection collection in ((SortedList)domain.GetType().InvokeMember("m_list", BindingFlags.NonPublic | BindingFlags.GetField | BindingFlags.Instance, null, domain, new object[0])).Values)
                 {
-                    foreach (Cookie cookie in obj3)
+                    foreach (Cookie cookie in collection)
                     {
                         list.Add(cookie);
                     }
@@ -434,15 +434,15 @@ namespace WebUtilities {
         {
             if (cookieJar == null)
             {
-                cookieJar = this.CookieC;
+                cookieJar = this.CookieContainer;
             }
             string str = "";
             Hashtable hashtable = (Hashtable)cookieJar.GetType().InvokeMember("m_domainTable", BindingFlags.NonPublic | BindingFlags.GetField | BindingFlags.Instance, null, cookieJar, new object[0]);
-            foreach (object obj2 in hashtable.Values)
+            foreach (object domain in hashtable.Values)
             {
-                foreach (CookieCollection obj3 in ((SortedList)obj2.GetType().InvokeMember("m_list", BindingFlags.NonPublic | BindingFlags.GetField | BindingFlags.Instance, null, obj2, new object[0])).Values)
+                foreach (CookieCollection collection in ((SortedList)domain.GetType().InvokeMember("m_list", BindingFlags.NonPublic | BindingFlags.GetField | BindingFlags.Instance, null, domain, new object[0])).Values)
                 {
-                    foreach (Cookie cookie in obj3)
+                    foreach (Cookie cookie in collection)
                     {
                         str = str + cookie.Name + "<" + cookie.Value + ":";
                     }
