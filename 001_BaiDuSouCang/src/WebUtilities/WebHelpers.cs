@@ -27,7 +27,7 @@ namespace WebUtilities
 
         public static string GetTime()
         {
-            TimeSpan span = (TimeSpan)(DateTime.Now - new DateTime(0x7b2, 1, 1, 8, 0, 0));
+            TimeSpan span = DateTime.Now - new DateTime(1970, 1, 1, 8, 0, 0);
             return Math.Floor(span.TotalSeconds).ToString();
         }
 
@@ -65,22 +65,22 @@ namespace WebUtilities
             strArray[13, 1] = "ntp1.ncnu.edu.tw";
             for (int i = 0; i < numArray.Length; i++)
             {
-                string str = strArray[numArray[i], 1];
-                byte[] buffer = new byte[0x100];
-                int num2 = 0;
+                string host = strArray[numArray[i], 1];
+                byte[] buffer = new byte[256];
+                int count = 0;
                 TcpClient client = new TcpClient();
                 try
                 {
-                    client.Connect(str, 13);
+                    client.Connect(host, 13);
                     NetworkStream stream = client.GetStream();
-                    num2 = stream.Read(buffer, 0, buffer.Length);
+                    count = stream.Read(buffer, 0, buffer.Length);
                     client.Close();
-                    if (num2 != 0)
+                    if (count != 0)
                     {
-                        string s = Encoding.ASCII.GetString(buffer, 0, num2);
+                        string s = Encoding.ASCII.GetString(buffer, 0, count);
                         char[] separator = new char[] { ' ' };
-                        string[] strArray2 = s.Split(separator);
-                        DateTime time = DateTime.Parse(strArray2[1] + " " + strArray2[2]);
+                        string[] parts = s.Split(separator);
+                        DateTime time = DateTime.Parse(parts[1] + " " + parts[2]);
                         time = time.AddHours(8.0);
                         return time;
                     }
