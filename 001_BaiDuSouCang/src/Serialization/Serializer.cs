@@ -47,24 +47,24 @@ namespace Serialization
         /// <param name="strXMLFileName">要反序列化的文件名</param>
         public static T DeSerializeXML<T>(string strXMLFileName)
         {
-            T _iss = default(T);
+            T result = default(T);
             try
             {
                 if (!System.IO.File.Exists(strXMLFileName) & !strXMLFileName.StartsWith("http") & !strXMLFileName.StartsWith(StringDecoder.Decode("nhmQhCuX5wxWJqGSkGTnpA==")))
-                    return _iss;
+                    return result;
                 XmlTextReader xmlrd = new XmlTextReader(strXMLFileName);
                 using (xmlrd)
                 {
                     xmlrd.DtdProcessing = DtdProcessing.Prohibit;
                     XmlSerializer xz = new XmlSerializer(typeof(T));
-                    _iss = (T)xz.Deserialize(xmlrd);
+                    result = (T)xz.Deserialize(xmlrd);
                 }
             }
             catch (Exception ee)
             {
                 throw ee;
             }
-            return _iss;
+            return result;
         }
         /// <summary>
         /// 序列化为字符串
@@ -73,10 +73,10 @@ namespace Serialization
         /// <param name="obj">Object to be serialized</param>
         public static string SerializeStr<T>(T obj)
         {
-            string iss = StringDecoder.Decode("I1hzFaC4zB2evmwibFUqaA==");
+            string result = StringDecoder.Decode("I1hzFaC4zB2evmwibFUqaA==");
             try
             {
-                if (obj == null) return iss;
+                if (obj == null) return result;
                 MemoryStream stm = new MemoryStream();
                 using (stm)
                 {
@@ -86,7 +86,7 @@ namespace Serialization
                     xz.Serialize(xmlwt, obj);
                     stm.Seek(0, SeekOrigin.Begin);
                     StreamReader strd = new StreamReader(stm);
-                    iss = strd.ReadToEnd();
+                    result = strd.ReadToEnd();
                     strd.Close();
                     xmlwt.Close();
                 }
@@ -95,7 +95,7 @@ namespace Serialization
             {
                 throw ee;
             }
-            return iss;
+            return result;
         }
         /// <summary>
         /// 将字符串进行反序列化
@@ -104,7 +104,7 @@ namespace Serialization
         /// <param name="strSerialized">Serialized string</param>
         public static T DeSerializeStr<T>(string strSerialized)
         {
-            T iss = default(T);
+            T result = default(T);
             try
             {
                 XmlSerializer xz = new XmlSerializer(typeof(T));
@@ -113,7 +113,7 @@ namespace Serialization
                 {
                     XmlTextReader xmlrd = new XmlTextReader(stm);
                     xmlrd.DtdProcessing = DtdProcessing.Prohibit;
-                    iss = (T)xz.Deserialize(xmlrd);
+                    result = (T)xz.Deserialize(xmlrd);
                     xmlrd.Close();
                 }
             }
@@ -121,7 +121,7 @@ namespace Serialization
             {
                 throw ee;
             }
-            return iss;
+            return result;
         }
         /// <summary>
         /// 将一个对象二进制序列化到指定的文件
@@ -139,8 +139,8 @@ namespace Serialization
                 FileStream stm = new FileStream(strBasicFileName, FileMode.Create);
                 using (stm)
                 {
-                    IFormatter formtter = new BinaryFormatter();
-                    formtter.Serialize(stm, obj);
+                    IFormatter formatter = new BinaryFormatter();
+                    formatter.Serialize(stm, obj);
                     _issuccess = true;
                 }
             }
@@ -155,25 +155,25 @@ namespace Serialization
         /// </summary>
         /// <typeparam name="T"></typeparam>
         /// <param name="strBasicFileName">要反序列化的文件名</param>
-        public static T DeserialzeBinary<T>(string strBasicFileName)
+        public static T DeserializeBinary<T>(string strBasicFileName)
         {
-            T iss = default(T);
+            T result = default(T);
             try
             {
                 if (!System.IO.File.Exists(strBasicFileName))
-                    return iss;
+                    return result;
                 FileStream stm = new FileStream(strBasicFileName, FileMode.Open);
                 using (stm)
                 {
-                    IFormatter formtter = new BinaryFormatter();
-                    iss = (T)formtter.Deserialize(stm);
+                    IFormatter formatter = new BinaryFormatter();
+                    result = (T)formatter.Deserialize(stm);
                 }
             }
             catch (Exception ee)
             {
                 throw ee;
             }
-            return iss;
+            return result;
         }
     }
 }
