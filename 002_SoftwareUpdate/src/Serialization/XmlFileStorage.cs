@@ -23,8 +23,8 @@ namespace Serialization
                 using (write)
                 {
                     write.Formatting = Formatting.Indented;
-                    XmlSerializer serializes = new XmlSerializer(typeof(T));
-                    serializes.Serialize(write, t);
+                    XmlSerializer serializer = new XmlSerializer(typeof(T));
+                    serializer.Serialize(write, t);
                     bReturn = true;
                 }
 

@@ -79,9 +79,7 @@ namespace SoftwareUpdate
                     }
                     else
                     {
-                        string str = "";
-                        str = UpdateInfoList[0].ToString() + "\n" + str;
-                        return str;
+                        return UpdateInfoList[0].ToString() + "\n";
                     }
                 }
 
@@ -107,9 +105,7 @@ namespace SoftwareUpdate
                     }
                     else
                     {
-                        string str = "";
-                        str = UpdateInfoList[0].DownLoadFileUrl;
-                        return str;
+                        return UpdateInfoList[0].DownLoadFileUrl;
                     }
                 }
 
@@ -155,7 +151,7 @@ namespace SoftwareUpdate
             UpdateAllInfo.AllUpdateInfoList = null;
             try
             {
-                UpdateAllInfo s1 = XmlFileStorage.DeSerializeXML<UpdateAllInfo>(UpdateInfoUrl);
+                XmlFileStorage.DeSerializeXML<UpdateAllInfo>(UpdateInfoUrl);
             }
             catch
             {
